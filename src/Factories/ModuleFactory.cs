@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using LibNoise;
 using SampleImageGenerator.Modules.Operations;
-using SampleImageGenerator.Modules.Primitives;
+using SampleImageGenerator.Modules;
 
 namespace SampleImageGenerator.Factories
 {

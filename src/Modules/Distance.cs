@@ -6,6 +6,7 @@ namespace SampleImageGenerator.Modules
     /// <summary>
     /// Returns the straight-line distance from a settable origin, which starts at (0, 0, 0).
     /// </summary>
+    [Serializable]
     internal class Distance : IModule
     {
         private double m_x0;

@@ -15,6 +15,7 @@ namespace SampleImageGenerator.Modules
    /// 
    /// where exponentFactor = -1 / (2 * sigma^2)
    /// </remarks>
+   [Serializable]
    internal class Gaussian : IModule
    {
       /// <summary>

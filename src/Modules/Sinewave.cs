@@ -13,6 +13,7 @@ namespace SampleImageGenerator.Modules
    /// 
    /// f(x,y,z) = Scale * sin(frequency * sqrt((x - X)^2 + (y - Y)^2 + (z - Z)^2))
    /// </remarks>
+   [Serializable]
    internal class Sinewave : IModule
    {
       /// <summary>

@@ -1,8 +1,10 @@
+using System;
 using System.Drawing;
 using LibNoise;
 
 namespace SampleImageGenerator.Rendering
 {
+	[Serializable]
 	class FlatRenderer : IRenderer
 	{
 		public Image Render(IModule module, IPalette palette, RectangleF sourceRegion, Size size)

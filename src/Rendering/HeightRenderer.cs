@@ -5,6 +5,7 @@ using LibNoise;
 
 namespace SampleImageGenerator.Rendering
 {
+	[Serializable]
 	class HeightRenderer : IRenderer
 	{
 		public double AmbientLight { get; set; }
