@@ -106,6 +106,7 @@ namespace SampleImageGenerator.Core
                 if (Busy)
                     throw new InvalidOperationException("Engine is already busy.");
 
+                CancellationRequested = false;
                 // Setting Busy raises BusyChanged on the calling thread while the lock is held.
                 Busy = true;
                 // The batch runs on a thread-pool thread, so every event it raises arrives off the
@@ -126,6 +127,7 @@ namespace SampleImageGenerator.Core
                 if (Busy)
                     throw new InvalidOperationException("Engine is already busy.");
 
+                CancellationRequested = false;
                 Busy = true;
                 ThreadPool.QueueUserWorkItem(GenerateImage, xml);
             }
@@ -138,8 +140,7 @@ namespace SampleImageGenerator.Core
         public void RequestCancellationAsync()
         {
             // This is only a flag. The worker checks it after each render and clears it when the
-            // work ends, so a request made while idle is discarded by the next run's finally
-            // block.
+            // work ends; a request made while idle is discarded when the next run starts.
             CancellationRequested = true;
         }
         #endregion

@@ -43,7 +43,7 @@ namespace SampleImageGenerator.Tasks
                 IPalette palette = paletteFactory.GetPalette(m_seed);
 
                 // Width and height are both 4, so a 400x400 image samples 0.01 units per pixel.
-                RectangleF region = new RectangleF(-2, 2, 4, 4);
+                RectangleF region = new RectangleF(-2, -2, 4, 4);
                 string msg = String.Format("Rendering region {0} to image of size {1}", region, m_imageSize);
                 OnFeedback(msg);
                 Image image = renderer.Render(module, palette, region, m_imageSize);
