@@ -53,7 +53,7 @@ namespace SampleImageGenerator.Factories
 				OctaveCount = 1
 			};
 
-			var l = new ModulePalette(m)
+			var billowPalette = new ModulePalette(m)
 			{
 				Name = string.Format("Billow {0}", s)
 			};
@@ -65,7 +65,7 @@ namespace SampleImageGenerator.Factories
 				OctaveCount = 1
 			};
 
-			var vl = new ModulePalette(m)
+			var fineBillowPalette = new ModulePalette(m)
 			{
 				Name = string.Format("Billow {0}", s)
 			};
@@ -75,8 +75,8 @@ namespace SampleImageGenerator.Factories
 				greyscale,
 				bgy,
 				bwygw,
-				l,
-				vl
+				billowPalette,
+				fineBillowPalette
 			};
 
 			// The choice is drawn after the two module seeds, so reordering the draws changes

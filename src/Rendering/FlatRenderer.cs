@@ -24,7 +24,7 @@ namespace SampleImageGenerator.Rendering
 			var maxValue = double.MinValue;
 			var minValue = double.MaxValue;
 
-			var temp = new double[width, height];
+			var values = new double[width, height];
 			for (var x = 0; x < width; x++)
 				for (var y = 0; y < height; y++)
 				{
@@ -32,7 +32,7 @@ namespace SampleImageGenerator.Rendering
 					var vy = originY + y * stepY;
 					var v = module.GetValue(vx, vy, z);
 
-					temp[x, y] = v;
+					values[x, y] = v;
 					if (v < minValue) minValue = v;
 					if (v > maxValue) maxValue = v;
 				}
@@ -44,7 +44,7 @@ namespace SampleImageGenerator.Rendering
 			for (var px = 0; px < width; ++px)
 				for (var py = 0; py < height; ++py)
 				{
-					var v = temp[px, py];
+					var v = values[px, py];
 					var c = palette.GetColour(v);
 					bitmap.SetPixel(px, py, c);
 				}

@@ -43,7 +43,7 @@ namespace SampleImageGenerator.Rendering
 
 			// One extra row and column are sampled so each pixel has a right and a lower neighbour
 			// for its slope.
-			var temp = new double[width + 1, height + 1];
+			var heights = new double[width + 1, height + 1];
 			var min = double.MaxValue;
 			var max = double.MinValue;
 
@@ -53,28 +53,28 @@ namespace SampleImageGenerator.Rendering
 					var v = module.GetValue(originX + px * stepX, originY + py * stepY, z);
 					if (v > max) max = v;
 					if (v < min) min = v;
-					temp[px, py] = v;
+					heights[px, py] = v;
 				}
 
 			palette.SetRange(min, max);
 
 			var rectangle = new Rectangle(0, 0, width, height);
-			var bmd = bitmap.LockBits(rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+			var bitmapData = bitmap.LockBits(rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 
-			var px2 = 4;
+			var bytesPerPixel = 4;
 
 			for (var py = 0; py < height; ++py)
 				{
 					// Rows are addressed by Stride, which may exceed width times four.
-					var row0 = (byte*)((IntPtr)bmd.Scan0 + py * bmd.Stride);
+					var row = (byte*)((IntPtr)bitmapData.Scan0 + py * bitmapData.Stride);
 
 					for (var px = 0; px < width; ++px)
 					{
-						var y = temp[px, py];
-						var co = palette.GetColour(y);
+						var y = heights[px, py];
+						var colour = palette.GetColour(y);
 
-						var lenX = temp[px + 1, py] - y;
-						var lenZ = temp[px, py + 1] - y;
+						var lenX = heights[px + 1, py] - y;
+						var lenZ = heights[px, py + 1] - y;
 
 						// The normal comes from the cross product of the two pixel-step vectors,
 						// scaled by the step sizes.
@@ -87,27 +87,27 @@ namespace SampleImageGenerator.Rendering
 						var nyu = ny / normalLen;
 						var nzu = nz / normalLen;
 
-						var d2 = DirectionalLight * (lx * nxu + ly * nyu + lz * nzu);
-						var l = d2 + AmbientLight;
+						var directional = DirectionalLight * (lx * nxu + ly * nyu + lz * nzu);
+						var l = directional + AmbientLight;
 
 						// Faces turned away from the light get ambient light only; the total is
 						// capped at 1 so channels never exceed 255.
 						if (l < AmbientLight) l = AmbientLight;
 						if (l > 1.0) l = 1.0;
 
-						var r = (int)(co.R * l);
-						var g = (int)(co.G * l);
-						var b = (int)(co.B * l);
-						var c = Color.FromArgb(co.A, r, g, b);
+						var r = (int)(colour.R * l);
+						var g = (int)(colour.G * l);
+						var b = (int)(colour.B * l);
+						var c = Color.FromArgb(colour.A, r, g, b);
 						// Format32bppArgb is stored in memory as B, G, R, A, four bytes per pixel.
-						row0[px * px2 + 0] = c.B;
-						row0[px * px2 + 1] = c.G;
-						row0[px * px2 + 2] = c.R;
-						row0[px * px2 + 3] = c.A;
+						row[px * bytesPerPixel + 0] = c.B;
+						row[px * bytesPerPixel + 1] = c.G;
+						row[px * bytesPerPixel + 2] = c.R;
+						row[px * bytesPerPixel + 3] = c.A;
 					}
 				}
 
-			bitmap.UnlockBits(bmd);
+			bitmap.UnlockBits(bitmapData);
 
 			return bitmap;
 		}

@@ -55,13 +55,13 @@ namespace SampleImageGenerator.Modules.Primitives
 
             // This is the squared Euclidean distance to (X, Y, Z). The value equals Scale at the
             // centre and falls to about 0.61 of Scale at one Sigma.
-            var xDistanceSquared = dx * dx + dy * dy + dz * dz;
+            var distanceSquared = dx * dx + dy * dy + dz * dz;
 
-            var exponent = m_exponentFactor * xDistanceSquared;
+            var exponent = m_exponentFactor * distanceSquared;
 
-            var y1 = Scale * Math.Exp(exponent);
+            var value = Scale * Math.Exp(exponent);
 
-            return y1;
+            return value;
         }
     }
 }

@@ -22,13 +22,13 @@ namespace SampleImageGenerator.Modules.Primitives
 
 		public double GetValue(double x, double y, double z)
 		{
-			var i = (x - X) * Frequency;
-			var j = (y - Y) * Frequency;
-			var k = (z - Z) * Frequency;
+			var dx = (x - X) * Frequency;
+			var dy = (y - Y) * Frequency;
+			var dz = (z - Z) * Frequency;
 
 			// Values form rings around (X, Y, Z), ranging from -Scale to Scale; e.g. distance pi/2
 			// gives Scale.
-			var distance = Math.Sqrt(i * i + j * j + k * k);
+			var distance = Math.Sqrt(dx * dx + dy * dy + dz * dz);
 
 			var value = Scale * Math.Sin(distance);
 			return value;
