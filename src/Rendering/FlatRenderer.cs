@@ -15,8 +15,8 @@ namespace SampleImageGenerator.Rendering
 
 			// One pixel covers stepX by stepY of the source region, e.g. a 4 wide region over 400
 			// pixels gives 0.01 per pixel.
-			var stepX = (double)sourceRegion.Width / (double)bitmap.Width;
-			var stepY = (double)sourceRegion.Height / (double)bitmap.Height;
+			var stepX = (double)sourceRegion.Width / bitmap.Width;
+			var stepY = (double)sourceRegion.Height / bitmap.Height;
 			var originX = sourceRegion.Left;
 			var originY = sourceRegion.Top;
 			var z = 0.0;

@@ -23,8 +23,8 @@ namespace SampleImageGenerator.Rendering
 			var height = size.Height;
 			var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
 
-			var stepX = (double)sourceRegion.Width / (double)bitmap.Width;
-			var stepY = (double)sourceRegion.Height / (double)bitmap.Height;
+			var stepX = (double)sourceRegion.Width / bitmap.Width;
+			var stepY = (double)sourceRegion.Height / bitmap.Height;
 			var originX = sourceRegion.Left;
 			var originY = sourceRegion.Top;
 
@@ -66,7 +66,7 @@ namespace SampleImageGenerator.Rendering
 			for (var py = 0; py < height; ++py)
 				{
 					// Rows are addressed by Stride, which may exceed width times four.
-					var row = (byte*)((IntPtr)bitmapData.Scan0 + py * bitmapData.Stride);
+					var row = (byte*)(bitmapData.Scan0 + py * bitmapData.Stride);
 
 					for (var px = 0; px < width; ++px)
 					{
