@@ -175,8 +175,7 @@ namespace SampleImageGenerator.Core
                     // For example, image 2 of 3 gives 0.667, which becomes progress 67. The last
                     // image always reports 100.
                     var progressFloat = (double)(index + 1) / count;
-                    var progressInt = Convert.ToInt32(100.0 * progressFloat);
-                    Progress = progressInt;
+                    Progress = Convert.ToInt32(100.0 * progressFloat);
                 }
             }
             catch (Exception ex)
@@ -230,9 +229,7 @@ namespace SampleImageGenerator.Core
             // The definition is serialised and then re-parsed by GenerateImageInternal, so batch
             // and single-image generation follow the same path from XML.
             serialiser.Serialise(stringWriter, imageDefinition);
-            var xml = stringWriter.ToString();
-
-            return xml;
+            return stringWriter.ToString();
         }
 
         /// <summary>
@@ -241,7 +238,7 @@ namespace SampleImageGenerator.Core
         /// <param name="imageDefinitionXml">String containing a serialised image definition to be processed.</param>
         private void GenerateImageInternal(string imageDefinitionXml)
         {
-            var image = default(Image);
+            Image image = null;
             try
             {
                 var serialiser = new XmlSerialiser();

@@ -59,8 +59,7 @@ namespace SampleImageGenerator.Factories
                 moduleArray.Add(module);
             }
 
-            var superModule = Add(moduleArray);
-            return superModule;
+            return Add(moduleArray);
         }
 
         /// <summary>
@@ -195,9 +194,7 @@ namespace SampleImageGenerator.Factories
             // exactly.
             var range = random.NextDouble();
             var scaledRange = range * (max - min);
-            var randomValue = min + scaledRange;
-
-            return randomValue;
+            return min + scaledRange;
         }
 
         /// <summary>
@@ -209,8 +206,7 @@ namespace SampleImageGenerator.Factories
         private static double RegionSizeMeasure(RectangleF region)
         {
             // For example, a region of 4 by 1 gives a measure of 2.
-            var regionSizeMeasure = Math.Sqrt(region.Width * region.Height);
-            return regionSizeMeasure;
+            return Math.Sqrt(region.Width * region.Height);
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ namespace SampleImageGenerator.Factories
 			// The choice is drawn after the two module seeds, so reordering the draws changes
 			// which palette a seed yields.
 			var i = r.Next(0, palettes.Length);
-			var p = palettes[i];
-			return p;
+			return palettes[i];
 		}
 	}
 }

@@ -82,8 +82,7 @@ namespace SampleImageGenerator.Modules
          // centre and falls toward 0 with distance. With sigma 1 and distance 1, exp(-0.5) is
          // about 0.607.
          var exponent = (m_exponentFactor * r_squared);
-         var value = Scale * Math.Exp(exponent);
-         return value;
+         return Scale * Math.Exp(exponent);
       }
 
 

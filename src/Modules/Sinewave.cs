@@ -68,8 +68,7 @@ namespace SampleImageGenerator.Modules
          // stays within plus or minus Scale. With frequency 1, a point at distance pi/2 gives
          // Scale.
          var distance = Math.Sqrt((dx * dx) + (dy * dy) + (dz * dz));
-         var value = Scale * Math.Sin(distance);
-         return value;
+         return Scale * Math.Sin(distance);
       }
    }
 }

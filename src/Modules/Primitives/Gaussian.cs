@@ -59,9 +59,7 @@ namespace SampleImageGenerator.Modules.Primitives
 
             var exponent = m_exponentFactor * distanceSquared;
 
-            var value = Scale * Math.Exp(exponent);
-
-            return value;
+            return Scale * Math.Exp(exponent);
         }
     }
 }

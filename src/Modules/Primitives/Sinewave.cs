@@ -30,8 +30,7 @@ namespace SampleImageGenerator.Modules.Primitives
 			// gives Scale.
 			var distance = Math.Sqrt(dx * dx + dy * dy + dz * dz);
 
-			var value = Scale * Math.Sin(distance);
-			return value;
+			return Scale * Math.Sin(distance);
 		}
 	}
 }
