@@ -48,7 +48,7 @@ namespace SampleImageGenerator.Factories
 
             // Random.Next excludes its upper bound, so between 2 and 5 modules are summed.
             var operationCount = randomNumberGenerator.Next(2, 6);
-            var moduleArray = new List<IModule>();
+            var modules = new List<IModule>();
             for (int operationIndex = 0; operationIndex < operationCount; operationIndex++ )
             {
                 // The draws happen in a fixed order, so reordering calls here or inside any
@@ -56,10 +56,10 @@ namespace SampleImageGenerator.Factories
                 var randomOperationIndex = randomNumberGenerator.Next(0, mathOperationSource.Length);
                 var mathOperation = mathOperationSource[randomOperationIndex];
                 var module = mathOperation(randomNumberGenerator, region);
-                moduleArray.Add(module);
+                modules.Add(module);
             }
 
-            return Add(moduleArray);
+            return Add(modules);
         }
 
         /// <summary>
